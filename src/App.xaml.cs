@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Ralviren.Views;
-using Ralviren.Services;
 
 namespace Ralviren
 {

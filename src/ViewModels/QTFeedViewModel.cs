@@ -84,8 +84,8 @@ namespace Ralviren.ViewModels
                 IsBusy = false;
                 IsRefreshing = false;
 
-                // ShowZero reflects only the latest page, so an empty later page also sets it.
-                if (feeds.Count > 0)
+                // An empty later page leaves ShowZero off while earlier feeds are shown.
+                if (feeds.Count > 0 || QTFeeds.Count > 0)
                 {
                     ShowZero = false;
                 }

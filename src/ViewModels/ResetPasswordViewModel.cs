@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using Ralviren.Common;
 using Ralviren.DataServices;
-using Ralviren.Enums;
 using Ralviren.Helpers;
 using Ralviren.Models;
 using Xamarin.Forms;

@@ -39,5 +39,10 @@ namespace Ralviren.Views
         {
             Navigation.PushAsync(new QTFeedDetailView(e.Item as QTFeed));
         }
+
+        void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            (BindingContext as QTFeedViewModel).TryLoadMore(e.Item as QTFeed);
+        }
     }
 }

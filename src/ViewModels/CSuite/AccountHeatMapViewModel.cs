@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Ralviren.DataServices;
 using Ralviren.Models;
+using Region = Ralviren.Models.Region;
 using Xamarin.Forms;
 
 namespace Ralviren.ViewModels.CSuite

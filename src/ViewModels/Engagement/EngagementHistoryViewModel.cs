@@ -82,7 +82,7 @@ namespace Ralviren.ViewModels.Engagement
 		private Dictionary<string, Object> param;
 		private bool isRefreshing;
 		private bool showOptions;
-		private bool Asc = true;
+		private bool Asc = false;
 		private bool showZero;
 
 		public bool IsRefreshing
@@ -220,8 +220,8 @@ namespace Ralviren.ViewModels.Engagement
 		{
 			feedCounter = 0;
 			param["skip"] = feedCounter;
-			// Each call flips the direction. Asc starts true, so the first tap gives "desc", which
-			// matches the initial Dir.
+			// Each call flips the direction. Asc starts false, matching the initial Dir "desc", so
+			// the first tap gives "asc".
 			Asc = !Asc;
 
 			if(Asc == true)
@@ -259,9 +259,8 @@ namespace Ralviren.ViewModels.Engagement
 				IsBusy = false;
 				IsRefreshing = false;
 
-				// ShowZero reflects only the latest page, so an empty next page also sets it even
-				// when earlier rows are shown.
-				if(items.Count > 0)
+				// An empty next page leaves ShowZero off while earlier rows are shown.
+				if(items.Count > 0 || Engagements.Count > 0)
 				{
 					ShowZero = false;
 				}

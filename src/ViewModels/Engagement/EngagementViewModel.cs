@@ -205,8 +205,9 @@ namespace Ralviren.ViewModels.Engagement
 		}
 
 		/// <summary>
-		/// Rating values stay 0 until a choice is made, and fieldsValidated treats 0 as unset.
-		/// Traffic lights use 3 for green, 2 for amber and 1 for red.
+		/// Rating values stay 0 until a choice is made, and fieldsValidated treats 0 as unset;
+		/// FutureOpp stays -1 until then, as 0 is None. Traffic lights use 3 for green, 2 for
+		/// amber and 1 for red.
 		/// </summary>
 		int delivery;
 		int scope;
@@ -215,7 +216,7 @@ namespace Ralviren.ViewModels.Engagement
 		int infrastructure;
 		int quality;
 		int CRMLevel;
-		int FutureOpp;
+		int FutureOpp = -1;
 		int QualityFeedback;
 
 		public ICommand DeliveryGCommand
@@ -499,8 +500,7 @@ namespace Ralviren.ViewModels.Engagement
 				FutureOpp = 1;
 			});
 
-			// None stores FutureOpp as 0, which equals the unset value, so validation still
-			// rejects the form when None is chosen.
+			// None stores FutureOpp as 0, apart from the unset -1.
 			NoneCommand = new Command(() =>
 			{
 				None = "circle";
@@ -955,7 +955,7 @@ namespace Ralviren.ViewModels.Engagement
 		{
 			if (string.IsNullOrWhiteSpace(EngName) || string.IsNullOrWhiteSpace(AccountName) || string.IsNullOrWhiteSpace(CustFeedBack) || string.IsNullOrWhiteSpace(UpdatesOnEngagement)
 			   || string.IsNullOrWhiteSpace(Dependencies) || string.IsNullOrWhiteSpace(Risks) ||
-			   delivery == 0 || scope == 0 || quality == 0 || infrastructure == 0 || resources == 0 || customer==0 || QualityFeedback == 0 || CRMLevel == 0 || FutureOpp == 0)
+			   delivery == 0 || scope == 0 || quality == 0 || infrastructure == 0 || resources == 0 || customer==0 || QualityFeedback == 0 || CRMLevel == 0 || FutureOpp < 0)
 			{
 				return false;
 			}

@@ -14,6 +14,7 @@ namespace Ralviren.Views.CSuite
 
             // Create ViewModel
             var viewModel = new AccountHeatMapViewModel();
+            BindingContext = viewModel;
 
             // Create Views
             var ragHeatMapView = new AccountRAGHeatMapView();

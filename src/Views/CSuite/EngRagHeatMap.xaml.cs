@@ -1,5 +1,4 @@
 using Ralviren.Common;
-using Ralviren.Services.CSuite;
 using Ralviren.ViewModels.CSuite;
 using Ralviren.Views.Engagement;
 using Xamarin.Essentials;

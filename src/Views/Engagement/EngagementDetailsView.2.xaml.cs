@@ -8,7 +8,7 @@ namespace Ralviren.Views.Engagement
     using FFImageLoading.Forms;
 
     using Ralviren.Common;
-    using Ralviren.Model;
+    using Ralviren.Models;
     using Ralviren.ViewModels;
 
     using Xamarin.Forms;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Ralviren.Views.Engagement
 {
-    [XamlFilePath("Views/Engagement/EngagementHistoryView.xaml")]
     public partial class EngagementHistoryView : ContentPage
     {
         EngagementHistoryViewModel VM;
@@ -31,6 +30,11 @@ namespace Ralviren.Views.Engagement
         {
             var val = e.Item as Models.Engagement;
             Navigation.PushAsync(new EngagementDetailsView(val));
+        }
+
+        private void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            VM.TryLoadMore(e.Item as Models.Engagement);
         }
 
         private void Button_Clicked(object sender, EventArgs e)

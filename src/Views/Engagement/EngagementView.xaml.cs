@@ -1,3 +1,4 @@
+using Ralviren.ViewModels.Engagement;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,6 +10,8 @@ namespace Ralviren.Views.Engagement
         public EngagementView()
         {
             InitializeComponent();
+            BindingContext = new EngagementViewModel();
+            AccountsList.ItemTemplate = CreateAccountTemplate();
         }
 
         private DataTemplate CreateAccountTemplate()

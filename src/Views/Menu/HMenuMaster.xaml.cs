@@ -24,7 +24,7 @@ namespace Ralviren.Views.Menu
             if (Common.Session.Get("UserType").Equals("3"))
                 Detail = new NavigationPage(new FeedbackView());
             if (Common.Session.Get("UserType").Equals("2"))
-                Detail = new NavigationPage(new CSuite.Feedbacks());
+                Detail = new NavigationPage(new CSuite.AccountHeatMapTab());
             if (Common.Session.Get("UserType").Equals("-1"))
                 Detail = new NavigationPage(new QTFeedView());  //default load feeds view
             menuView._MenuListView.ItemTapped += _MenuListView_ItemTapped;
