@@ -37,7 +37,7 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
         Device.SetIdiom(TargetIdiom.Phone);
         DependencyService.RegisterSingleton<ISystemResourcesProvider>(phone);
         DependencyService.RegisterSingleton<IDeserializer>(phone);
-        MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, (page, alert) => phone.Alerts.Add(alert));
+        MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, phone.OnAlert);
         AppConstants.BaseAddress = serverAddress;
         phone.Do(() => new App().SendStart());
         return phone;
@@ -68,16 +68,15 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
         }
     }
 
-    /// <summary>Answers the oldest alert with its accept (true) or cancel (false) button.</summary>
+    /// <summary>Answers the oldest alert with its accept (true) or cancel (false) button; run it in Do.</summary>
     public void Answer(bool accept)
     {
         var alert = Alerts[0];
-        Do(() =>
-        {
-            Alerts.Remove(alert);
-            alert.SetResult(accept);
-        });
+        Alerts.RemoveAt(0);
+        alert.SetResult(accept);
     }
+
+    void OnAlert(Page page, AlertArguments alert) => Alerts.Add(alert);
 
     void Run(Action work)
     {
@@ -136,7 +135,7 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
 
     public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-    public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("This stand-in has no isolated storage.");
+    public IIsolatedStorageFile GetUserStoreForApplication() => new Storage(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(propertiesFile)), "storage"));
 
     public void OpenUriAction(Uri uri) => Console.WriteLine($"[browser] opening {uri}");
 
@@ -180,6 +179,27 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
         protected override void EnableTimer() => timer = new Timer(_ => phone.Queue(() => SendSignals()), null, 16, 16);
 
         protected override void DisableTimer() => timer?.Dispose();
+    }
+
+    /// <summary>The app's own storage (the image cache), a folder beside the properties file.</summary>
+    class Storage : IIsolatedStorageFile
+    {
+        readonly string root;
+
+        public Storage(string root) => this.root = root;
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(root, path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(root, path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(root, path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult<DateTimeOffset>(File.GetLastWriteTimeUtc(Path.Combine(root, path)));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Path.Combine(root, path), mode, access, share));
     }
 
     /// <summary>A phone-sized screen.</summary>

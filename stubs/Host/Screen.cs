@@ -44,7 +44,7 @@ public class Screen
         {
             changed = false;
             Phone.Do(UpdatePages);
-            Phone.Do(Render);
+            Phone.Do(() => { try { Render(); } catch (Exception e) { Text = "!! the host could not show the page: " + e; } });
             if (!changed)
                 break;
         }
@@ -67,13 +67,15 @@ public class Screen
                     Phone.Do(target.Tap);
                 break;
             case "type":
-                var input = Find(rest.Split(' ')[0], t => t.Type != null)
-                    ?? targets.Where(t => t.Type != null && rest.StartsWith(t.Key + " ", StringComparison.OrdinalIgnoreCase)).MaxBy(t => t.Key.Length);
+                var first = rest.Split(' ')[0];
+                bool numbered = int.TryParse(first, out _);
+                var input = numbered ? Find(first, t => t.Type != null)
+                    : targets.Where(t => t.Type != null && rest.StartsWith(t.Key + " ", StringComparison.OrdinalIgnoreCase)).MaxBy(t => t.Key.Length);
                 if (input == null)
                     note = $"(no field for {rest})";
                 else
                 {
-                    var text = rest.Substring(rest.StartsWith(input.Number + " ") ? input.Number.ToString().Length : input.Key.Length).Trim();
+                    var text = rest.Substring(numbered ? first.Length : input.Key.Length).Trim();
                     Phone.Do(() => input.Type(text));
                 }
                 break;
@@ -127,7 +129,8 @@ public class Screen
             page = page switch
             {
                 FlyoutPage flyout => flyout.Detail,
-                NavigationPage navigation => navigation.CurrentPage,
+                // The top of the stack, as Android shows it (pages pushed while the stack is built come first).
+                NavigationPage navigation => ((INavigationPageController)navigation).Pages.Last(),
                 TabbedPage tabs => tabs.CurrentPage,
                 _ => null,
             };

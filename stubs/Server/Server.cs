@@ -49,6 +49,7 @@ public static class Server
         if (builder.Configuration["urls"] == null)
             builder.WebHost.UseUrls(DefaultUrl);
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
         var store = JsonSerializer.Deserialize<Store>(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "data.json")));
         builder.Services.AddSingleton(store);
         var app = builder.Build();

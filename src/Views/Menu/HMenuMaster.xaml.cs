@@ -47,12 +47,13 @@ namespace Ralviren.Views.Menu
                 //check if user wants to logout
                 IsPresented = false;
                 bool logoff = await DisplayAlert(Common.AppConstants.Messages.Logout, Common.AppConstants.Messages.LogoutCheck, "Yes", "Cancel");
-                // The busy flag is set through a cast, so the current detail page's BindingContext
-                // must be a BaseViewModel.
+                // The busy flag is set on the current detail page's view model; a page bound to
+                // a model (a details page) has none, so its flag shows nothing.
                 if (logoff)
                 {
+                    var viewModel = (Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel ?? new BaseViewModel();
                     //show busy indicator 
-                    ((Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel).LoggingOut = true;
+                    viewModel.LoggingOut = true;
                     Entity.BaseResponse response;
                     Ralviren.DataServices.RalvirenDataService dataService = new Ralviren.DataServices.RalvirenDataService();
                     // Any failure, including a null message, which throws inside this try, resets
@@ -64,7 +65,7 @@ namespace Ralviren.Views.Menu
                         if (response == null)
                         {
                             await Application.Current.MainPage.DisplayAlert("Error", "Something went wrong. Could not logout. Please try later", "OK");
-                            ((Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel).LoggingOut = false;
+                            viewModel.LoggingOut = false;
                             return;
                         }
                         if (response != null)
@@ -72,7 +73,7 @@ namespace Ralviren.Views.Menu
                             if (!response.message.ToUpper().Contains("SUCCESS"))
                             {
                                 await Application.Current.MainPage.DisplayAlert("Error", "Something went wrong. Could not logout. Please try later", "OK");
-                                ((Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel).LoggingOut = false;
+                                viewModel.LoggingOut = false;
                                 return;
                             }
                         }
@@ -80,7 +81,7 @@ namespace Ralviren.Views.Menu
                     catch (Exception ex1)
                     {
                         await Application.Current.MainPage.DisplayAlert("Error", "Something went wrong. Could not logout. Please try later", "OK");
-                        ((Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel).LoggingOut = false;
+                        viewModel.LoggingOut = false;
                         return;
                     }
                     //2.clear session
@@ -94,7 +95,7 @@ namespace Ralviren.Views.Menu
 
 
                     //3. Hide busy indicator
-                    ((Detail as NavigationPage).CurrentPage.BindingContext as BaseViewModel).IsBusy = false;
+                    viewModel.IsBusy = false;
                     //4.show login page
                     Application.Current.MainPage = new NavigationPage(new MainPage(null));
                 }
