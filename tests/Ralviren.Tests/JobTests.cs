@@ -87,6 +87,7 @@ public class JobTests : AppTest
         Tap("QT Feed");
         Assert.IsType<QTFeedView>(Screen.Page);
 
+        Tap("Quality week #2");
         Menu("Logout");
         Tap("Yes");
         Assert.IsType<MainPage>(Screen.Page);

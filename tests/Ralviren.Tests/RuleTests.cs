@@ -18,6 +18,7 @@ public class RuleTests : AppTest
         Tap("Login");
         Tap("Reset Password");
         Type("Enter your email id", "staff@ralviren");
+        Assert.Contains("staff@ralviren (red)", Screen.Text);
         Tap("Send OTP");
         Assert.Equal(AppConstants.Messages.InvalidEmail, Alert);
         Tap("OK");
