@@ -109,12 +109,19 @@ public class JobTests : AppTest
     }
 
     [Fact]
-    public void Feedback_history_lists_the_clients_reviews_newest_first()
+    public void Feedback_history_lists_the_clients_reviews_newest_first_then_sorts_and_orders_them()
     {
         LogIn("client");
         Menu("Feedback History");
+        int[] Ratings() => ViewModel<HistoryViewModel>().Reviews.Select(r => r.rating).ToArray();
+        Assert.Equal(new[] { 5, 2, 4 }, Ratings());
 
-        Assert.Equal(new[] { 5, 2, 4 }, ViewModel<HistoryViewModel>().Reviews.Select(r => r.rating));
+        Tap("SORT BY");
+        Assert.Equal(new[] { 4, 2, 5 }, Ratings());
+
+        Tap("ORDER BY");
+        Tap("Rating");
+        Assert.Equal(new[] { 2, 4, 5 }, Ratings());
     }
 
     [Fact]
@@ -164,6 +171,8 @@ public class JobTests : AppTest
         var rows = ViewModel<AccountHeatMapViewModel>().HeatMap;
         Assert.Equal(new[] { "Acme Retail", "Borealis Bank", "Cobalt Logistics", "Delta Health", "Falcon Telecom" }, rows.Select(r => r.Account));
         Assert.Equal(Colors.GreenColor, rows[0].Overall);
+        Tap("Other Status");
+        Assert.Contains("Acme Retail  2026-11-20  (GreenColor)  (BlueColor)  (GreenColor)  (BlueColor)", Screen.Text);
 
         Tap("Acme Retail");
 
