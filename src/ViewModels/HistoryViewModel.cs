@@ -15,6 +15,7 @@ namespace Ralviren.ViewModels
     public class HistoryViewModel : BaseViewModel
     {
         const int feedValue = 25;
+        int lastLoad;
         ObservableCollection<Feedback> reviews;
         Dictionary<string, object> param;
         bool Asc;
@@ -90,12 +91,18 @@ namespace Ralviren.ViewModels
             LoadReviews();
         }
 
+        /// <summary>
+        /// A load started meanwhile, by a refresh, sort or order, drops this one's page.
+        /// </summary>
         public async void LoadReviews()
         {
             IsBusy = true;
+            int load = ++lastLoad;
             try
             {
                 List<Feedback> items = await new RalvirenDataService().GetReviews(param);
+                if (load != lastLoad)
+                    return;
                 IsBusy = false;
                 IsRefreshing = false;
                 foreach (var item in items)
@@ -108,16 +115,17 @@ namespace Ralviren.ViewModels
             {
                 IsBusy = false;
                 IsRefreshing = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
             }
         }
 
         /// <summary>
         /// Loads the next page when the last row shows and the list holds whole pages, so a short
-        /// page stops paging.
+        /// page stops paging; a pending load stops it too.
         /// </summary>
         public void TryLoadMore(Feedback feedback)
         {
-            if (Reviews.Count % feedValue == 0 && Reviews[Reviews.Count - 1].Equals(feedback))
+            if (!IsBusy && Reviews.Count % feedValue == 0 && Reviews[Reviews.Count - 1].Equals(feedback))
             {
                 param["skip"] = Reviews.Count;
                 LoadReviews();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Ralviren.Common;
 using Ralviren.DataServices;
 using Ralviren.Models;
 using Xamarin.Forms;
@@ -16,6 +17,7 @@ namespace Ralviren.ViewModels
         ObservableCollection<QTFeed> qTFeeds;
         const int feedValue = 25;
         int feedCounter = 0;
+        int lastLoad;
         RalvirenDataService services;
         Dictionary<string, object> param;
         public ObservableCollection<QTFeed> QTFeeds
@@ -71,15 +73,20 @@ namespace Ralviren.ViewModels
 
         /// <summary>
         /// async void so it can be called from the constructor and commands; failures are caught
-        /// below and only clear the busy flags.
+        /// below, clear the busy flags and show an alert.
         /// </summary>
         public async void LoadFeeds()
         {
             services = new RalvirenDataService();
             IsBusy = true;
+            int load = ++lastLoad;
             try
             {
                 List<QTFeed> feeds = await services.GetQTFeed(param);
+
+                // A refresh started meanwhile owns the list now, so this older page is dropped.
+                if (load != lastLoad)
+                    return;
 
                 IsBusy = false;
                 IsRefreshing = false;
@@ -110,6 +117,7 @@ namespace Ralviren.ViewModels
             {
                 IsBusy = false;
                 IsRefreshing = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
             }
         }
 
@@ -117,8 +125,9 @@ namespace Ralviren.ViewModels
         {
             // Only loads more when the list holds whole pages and the item shown is the last one,
             // so a short final page stops paging. The Count % feedValue check is 0 on an empty
-            // list, which would make QTFeeds[-1] throw.
-            if ((QTFeeds.Count % feedValue) == 0 && QTFeeds[QTFeeds.Count-1].Equals(feed))
+            // list, which would make QTFeeds[-1] throw. A pending load stops it too, so no page is
+            // fetched twice.
+            if (!IsBusy && (QTFeeds.Count % feedValue) == 0 && QTFeeds[QTFeeds.Count-1].Equals(feed))
             {
                 LoadFeeds();
             }

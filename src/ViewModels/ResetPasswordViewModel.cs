@@ -187,8 +187,8 @@ namespace Ralviren.ViewModels
             }
             catch (Exception e)
             {
-                // Failures here show no message; only the busy flag is cleared.
                 IsBusy = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
             }
         }
     }

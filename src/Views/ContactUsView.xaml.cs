@@ -31,7 +31,14 @@ namespace Ralviren.Views
 
         public void DialPhone(object sender, System.EventArgs e)
         {
-            PhoneDialer.Open("+915550100200");
+            try
+            {
+                PhoneDialer.Open("+915550100200");
+            }
+            catch (FeatureNotSupportedException)
+            {
+                // Phone calls are not supported on this device
+            }
         }
 
         public async void ComposeEmail(object sender, System.EventArgs e)

@@ -39,12 +39,13 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
         DependencyService.RegisterSingleton<IDeserializer>(phone);
         MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, phone.OnAlert);
         AppConstants.BaseAddress = serverAddress;
-        phone.Do(() => new App().SendStart());
+        // The app's first requests end in the screen's first Show, as an alert waits for its page to show.
+        phone.Do(() => new App().SendStart(), wait: false);
         return phone;
     }
 
-    /// <summary>Runs the action on the main thread, then the work it queues until the app waits for the user.</summary>
-    public void Do(Action action)
+    /// <summary>Runs the action on the main thread, then the work it queues until the app waits for the user (unless not to wait).</summary>
+    public void Do(Action action, bool wait = true)
     {
         main = Thread.CurrentThread;
         var previous = Current;
@@ -52,7 +53,7 @@ public class Phone : SynchronizationContext, IPlatformServices, IDeserializer, I
         try
         {
             Run(action);
-            var until = DateTime.UtcNow.AddSeconds(20);
+            var until = DateTime.UtcNow.AddSeconds(wait ? 20 : 0);
             while (DateTime.UtcNow < until)
             {
                 bool waiting = running > 0 && Alerts.Count == 0;

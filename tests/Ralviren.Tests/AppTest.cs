@@ -16,6 +16,7 @@ namespace Ralviren.Tests;
 public abstract class AppTest : IDisposable
 {
     readonly WebApplication server;
+    readonly string address;
     readonly string properties = Path.Combine(Path.GetTempPath(), $"ralviren-{Guid.NewGuid()}.json");
     protected readonly Store Store;
     protected Screen Screen;
@@ -25,19 +26,23 @@ public abstract class AppTest : IDisposable
         server = Server.Create(new[] { "--urls", "http://127.0.0.1:0" });
         server.StartAsync().Wait();
         Store = server.Services.GetRequiredService<Store>();
+        address = server.Urls.First() + "/";
         Restart();
     }
 
     public void Dispose()
     {
-        server.StopAsync().Wait();
+        StopServer();
         File.Delete(properties);
     }
+
+    /// <summary>Stops the server, so that the app's next requests fail as on a lost network.</summary>
+    protected void StopServer() => server.DisposeAsync().AsTask().Wait();
 
     /// <summary>Starts the app again, as the phone would, with the properties it saved.</summary>
     protected void Restart()
     {
-        Screen = new Screen(Phone.Start(server.Urls.First() + "/", properties));
+        Screen = new Screen(Phone.Start(address, properties));
         Screen.Show();
     }
 

@@ -51,7 +51,7 @@ public class RuleTests : AppTest
     }
 
     [Fact]
-    public void Engagement_form_refuses_an_empty_field_and_a_name_that_matches_no_account()
+    public void Engagement_form_refuses_an_empty_field_and_a_name_that_matches_no_account_and_outlives_a_lost_server()
     {
         LogIn("manager");
         FillOverview();
@@ -66,10 +66,25 @@ public class RuleTests : AppTest
         Tap("Submit");
         Assert.Equal(AppConstants.Messages.InvalidAccountDesc, Alert);
         Assert.Equal(6, Store.overviews.Count);
+        Tap("OK");
+
+        Type("Search account", "Acme Retail");
+        StopServer();
+        Tap("Submit");
+        Assert.Equal(AppConstants.Messages.ServerError, Alert);
+        Tap("OK");
+        Assert.False(form.IsBusy);
+
+        Restart();
+        Assert.Equal(AppConstants.Messages.ServerError, Alert);
+        Tap("OK");
+        Type("Search account", "Acme");
+        Assert.False(ViewModel<EngagementViewModel>().IsBusy);
+        Assert.DoesNotContain("the app threw", Screen.Text);
     }
 
     [Fact]
-    public void Paging_stops_on_a_short_page_and_an_empty_page_keeps_the_rows()
+    public void Paging_stops_on_a_short_page_fetches_no_page_twice_and_an_empty_page_keeps_the_rows()
     {
         LogIn("staff");
         var feed = ViewModel<QTFeedViewModel>();
@@ -81,6 +96,10 @@ public class RuleTests : AppTest
 
         Screen.Do(feed.LoadFeeds);
         Assert.Equal((1, 30, false), (loads, feed.QTFeeds.Count, feed.ShowZero));
+
+        Screen.Phone.Do(() => feed.Reload(null));
+        Screen.Do(() => { feed.TryLoadMore(feed.QTFeeds.Last()); feed.TryLoadMore(feed.QTFeeds.Last()); });
+        Assert.Equal(30, feed.QTFeeds.Count);
     }
 
     [Fact]

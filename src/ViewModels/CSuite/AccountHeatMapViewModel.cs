@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Ralviren.Common;
 using Ralviren.DataServices;
 using Ralviren.Models;
 using Region = Ralviren.Models.Region;
@@ -16,6 +17,7 @@ namespace Ralviren.ViewModels.CSuite
         ObservableCollection<Region> regions;
         const int feedValue = 25;
         int feedCounter = 0;
+        int lastLoad;
         bool Asc = true;
         private string order = "Date";
         private string sort = "desc";
@@ -80,8 +82,9 @@ namespace Ralviren.ViewModels.CSuite
             // Paging only continues when the list holds a whole number of pages and the item being
             // shown is the last one; a short final page (say 60 items with a page size of 25)
             // stops further loads. An empty list would fail on the index, so this relies on being
-            // called only for an item already in the list.
-            if ((HeatMap.Count % feedValue == 0) && HeatMap[HeatMap.Count - 1].Equals(status))
+            // called only for an item already in the list. A pending load stops it too, so no page
+            // is fetched twice.
+            if (!IsBusy && (HeatMap.Count % feedValue == 0) && HeatMap[HeatMap.Count - 1].Equals(status))
             {
                 // The next skip is the current count, so 50 loaded items request items 51 to 75.
                 param["skip"] = HeatMap.Count;
@@ -115,20 +118,22 @@ namespace Ralviren.ViewModels.CSuite
         }
 
         /// <summary>
-        /// Async void, so callers cannot await it; overlapping calls from load-more and refresh may
-        /// append to the same list in either order.
+        /// Async void, so callers cannot await it; when a refresh or a region starts a newer call
+        /// while one is pending, the older call's page is dropped.
         /// </summary>
         public async void LoadHeatMap()
         {
             IsBusy = true;
+            int load = ++lastLoad;
             try
             {
                 List<AccountHeatMapStatus> accounts = await services.GetAccountHeatMap(param);
+                if (load != lastLoad)
+                    return;
                 IsBusy = false;
                 IsRefreshing = false;
-                // The empty notice follows only the latest page, so an empty later page shows it
-                // even when earlier items remain.
-                if (accounts.Count > 0)
+                // An empty later page leaves ShowZero off while earlier items are shown.
+                if (accounts.Count > 0 || HeatMap.Count > 0)
                     ShowZero = false;
                 else
                     ShowZero = true;
@@ -137,7 +142,11 @@ namespace Ralviren.ViewModels.CSuite
                     HeatMap.Add(new Status(status));
                 }
             }
-            catch (Exception ex) { IsBusy = false; IsRefreshing = false; }
+            catch (Exception ex)
+            {
+                IsBusy = false; IsRefreshing = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
+            }
         }
         public async void GetRegions()
         {
@@ -153,7 +162,11 @@ namespace Ralviren.ViewModels.CSuite
                     Regions.Add(status);
                 }
             }
-            catch (Exception ex) { IsBusy = false; IsRefreshing = false; }
+            catch (Exception ex)
+            {
+                IsBusy = false; IsRefreshing = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
+            }
         }
 
     }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Ralviren.Common;
 using Ralviren.DataServices;
 using Ralviren.Models;
+using Xamarin.Forms;
 
 namespace Ralviren.ViewModels.CSuite
 {
@@ -31,8 +33,9 @@ namespace Ralviren.ViewModels.CSuite
 
         public void TryLoadMore(Status status)
         {
-            // Only a whole page ending with the row shown asks for the next one.
-            if ((HeatMap.Count % feedValue == 0) && HeatMap[HeatMap.Count - 1].Equals(status))
+            // Only a whole page ending with the row shown asks for the next one, and not while a
+            // load is pending.
+            if (!IsBusy && (HeatMap.Count % feedValue == 0) && HeatMap[HeatMap.Count - 1].Equals(status))
             {
                 param["skip"] = HeatMap.Count;
                 LoadHeatMap();
@@ -51,7 +54,11 @@ namespace Ralviren.ViewModels.CSuite
                     HeatMap.Add(new Status(status));
                 }
             }
-            catch (Exception) { IsBusy = false; }
+            catch (Exception)
+            {
+                IsBusy = false;
+                await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
+            }
         }
     }
 }

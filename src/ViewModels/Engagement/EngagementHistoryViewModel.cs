@@ -36,6 +36,7 @@ namespace Ralviren.ViewModels.Engagement
 		/// </summary>
 		private const int feedValue = 25;
 		private int feedCounter;
+		private int lastLoad;
 
 		public string Order {
 			get { return order;}
@@ -244,18 +245,22 @@ namespace Ralviren.ViewModels.Engagement
 
 		/// <summary>
 		/// A new data service is made on every fetch. Results are appended, so callers clear
-		/// Engagements first when they want a fresh list.
+		/// Engagements first when they want a fresh list; a fetch started meanwhile drops the
+		/// older one's results.
 		/// </summary>
 		public async void GetEngagements()
 		{
 			services = new RalvirenDataService();
 
 			IsBusy = true;
+			int load = ++lastLoad;
 			try
 			{
 
 				// retrieves and install engagements in list of engagement object
 				var items = await services.GetEngagements(param);
+				if (load != lastLoad)
+					return;
 				IsBusy = false;
 				IsRefreshing = false;
 
@@ -278,6 +283,7 @@ namespace Ralviren.ViewModels.Engagement
 			{
 				IsBusy = false;
 				IsRefreshing = false;
+				await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
 			}
 		}
 
@@ -288,8 +294,9 @@ namespace Ralviren.ViewModels.Engagement
 		/// </summary>
 		public void TryLoadMore(Models.Engagement engagement)
 		{
-			// An empty list would make this index -1 and throw.
-			if (Engagements.Count % feedValue == 0 && Engagements[Engagements.Count - 1].Equals(engagement))
+			// An empty list would make this index -1 and throw. A pending load stops it too, so no
+			// page is fetched twice.
+			if (!IsBusy && Engagements.Count % feedValue == 0 && Engagements[Engagements.Count - 1].Equals(engagement))
 			{
 				param["skip"] = Engagements.Count;
 				GetEngagements();

@@ -850,7 +850,7 @@ namespace Ralviren.ViewModels.Engagement
 		Ralviren.Models.Account account;
 
 		ObservableCollection<Ralviren.Models.Account> accounts;
-		List<Ralviren.Models.Account> _accounts;
+		List<Ralviren.Models.Account> _accounts = new List<Ralviren.Models.Account>();
 		public ICommand FilterAccountsCommand
 		{
 			get; private set;
@@ -997,8 +997,8 @@ namespace Ralviren.ViewModels.Engagement
             }
 			catch (Exception ex)
 			{
+				IsBusy = false;
 				await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
-				throw ex.InnerException;
 			}
 
 
@@ -1031,8 +1031,8 @@ namespace Ralviren.ViewModels.Engagement
 			}
 			catch (Exception ex)
 			{
+				IsBusy = false;
 				await Application.Current.MainPage.DisplayAlert(AppConstants.Messages.OOPS, AppConstants.Messages.ServerError, "OK");
-				throw ex.InnerException;
 			}
 		}
 
