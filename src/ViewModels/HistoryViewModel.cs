@@ -20,7 +20,7 @@ namespace Ralviren.ViewModels
         Dictionary<string, object> param;
         bool Asc;
         string order = "Date";
-        string sort = "desc";
+        string dir = "desc";
         bool isRefreshing;
         bool showOptions;
         bool showZero;
@@ -32,7 +32,7 @@ namespace Ralviren.ViewModels
         }
 
         public string Order { get => order; set => SetProperty(ref order, value); }
-        public string Dir { get => sort; set => SetProperty(ref sort, value); }
+        public string Dir { get => dir; set => SetProperty(ref dir, value); }
         public bool ShowOptions { get => showOptions; set => SetProperty(ref showOptions, value); }
         public bool ShowZero { get => showZero; set => SetProperty(ref showZero, value); }
         public bool IsRefreshing { get => isRefreshing; set => SetProperty(ref isRefreshing, value); }

@@ -20,7 +20,7 @@ namespace Ralviren.ViewModels.CSuite
         int lastLoad;
         bool Asc = true;
         private string order = "Date";
-        private string sort = "desc";
+        private string dir = "desc";
 
         RalvirenDataService services;
         Dictionary<string, Object> param;
@@ -44,7 +44,7 @@ namespace Ralviren.ViewModels.CSuite
 
         public bool ShowZero { get => showZero; set => SetProperty(ref showZero, value); }
         public string Order { get => order; set => SetProperty(ref order, value); }
-        public string Dir { get => sort; set => SetProperty(ref sort, value); }
+        public string Dir { get => dir; set => SetProperty(ref dir, value); }
         public bool IsRefreshing
         {
             get => isRefreshing;
@@ -157,9 +157,9 @@ namespace Ralviren.ViewModels.CSuite
             {
                 List<Region> regs = await services.GetRegions();
                 IsBusy = false;
-                foreach (Region status in regs)
+                foreach (Region reg in regs)
                 {
-                    Regions.Add(status);
+                    Regions.Add(reg);
                 }
             }
             catch (Exception ex)

@@ -49,10 +49,10 @@ namespace Ralviren.ViewModels.Engagement
 
 		public string Dir
 		{
-			get { return sort; }
+			get { return dir; }
 			set
 			{
-				SetProperty(ref sort, value);
+				SetProperty(ref dir, value);
 
 			}
 		}
@@ -77,7 +77,7 @@ namespace Ralviren.ViewModels.Engagement
 		}
 
 		private string order = "Date";
-		private string sort = "desc";
+		private string dir = "desc";
 		private string searchText = "";
 		private RalvirenDataService services;
 		private Dictionary<string, Object> param;

@@ -10,20 +10,20 @@ namespace Ralviren.Views.CSuite {
     
     public partial class EngHeatMapTab : Xamarin.Forms.TabbedPage {
 
-        public EngHeatMapTab(string AccountID)
+        public EngHeatMapTab(string accountId)
         {
             this.InitializeComponent();
             // this is the view Model that is going to be binded to this page
-            var vm = new EngHeatMapViewModel(AccountID);
-            var RAGHM = new EngRagHeatMap();
-            var OtherHM = new EngOtherHeatMap();
+            var vm = new EngHeatMapViewModel(accountId);
+            var ragHeatMap = new EngRagHeatMap();
+            var otherHeatMap = new EngOtherHeatMap();
             // Both tabs share one view model, so the account is loaded once and both tabs show the
             // same data.
-            RAGHM.BindingContext = vm;
-            OtherHM.BindingContext = vm;
+            ragHeatMap.BindingContext = vm;
+            otherHeatMap.BindingContext = vm;
             // Adding order sets tab order, so the RAG heat map is the first tab.
-            this.Children.Add(RAGHM);
-            this.Children.Add(OtherHM);
+            this.Children.Add(ragHeatMap);
+            this.Children.Add(otherHeatMap);
         }
     }
 }
