@@ -24,7 +24,7 @@ namespace Ralviren.Views
             if (Device.RuntimePlatform == "iOS")
             {
                 // Make it scroll up by 120
-                await MainScroll.ScrollToAsync(0, 60 * 2, true);
+                await MainScroll.ScrollToAsync(0, 120, true);
             }
         }
 

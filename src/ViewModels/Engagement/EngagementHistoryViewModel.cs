@@ -135,11 +135,10 @@ namespace Ralviren.ViewModels.Engagement
 		public EngagementHistoryViewModel()
 		{
 			param = new Dictionary<string, object>();
-			// The counter is boxed into an object here, so the "skip" entry has to be reassigned
+			// The counter is copied into the "skip" entry, so that entry has to be reassigned
 			// whenever the counter changes.
-			object setCounter = feedCounter;
 			param.Add("take", feedValue);
-			param.Add("skip", setCounter);
+			param.Add("skip", feedCounter);
 			param.Add("engname",SearchText);
 			Engagements = new ObservableCollection<Models.Engagement>();
 

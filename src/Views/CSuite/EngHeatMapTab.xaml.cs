@@ -1,14 +1,10 @@
 namespace Ralviren.Views.CSuite {
-    using System.Resources;
-    using System.Runtime.CompilerServices;
     using Xamarin.Forms;
-    using Xamarin.Forms.Internals;
     using Xamarin.Forms.Xaml;
-    using Xamarin.Forms.Xaml.Diagnostics;
     using Ralviren.ViewModels.CSuite;
     
     
-    public partial class EngHeatMapTab : Xamarin.Forms.TabbedPage {
+    public partial class EngHeatMapTab : TabbedPage {
 
         public EngHeatMapTab(string accountId)
         {

@@ -16,7 +16,6 @@ namespace Ralviren.Views.Menu
             InitializeComponent();
             menuView = new HMenuView();
             Master = menuView;
-            string type = Common.Session.Get("UserType");
             // The checks are independent, so a UserType that matches none of "1", "2", "3" or "-1"
             // leaves Detail unassigned.
             if (Common.Session.Get("UserType").Equals("1"))
